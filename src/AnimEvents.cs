@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class AnimEvents : MonoBehaviour
+{
+    public void Des()
+    {
+        Destroy(gameObject);
+    }
+
+}

@@ -1,0 +1,33 @@
+using UnityEngine;
+using DG.Tweening;
+using UnityEngine.UI;
+
+public class TipsViewHandler : UIHandler
+{
+    UITipsView View = null;
+    public TipsViewHandler ( UIBase compnent ) : base ( compnent )
+    {
+        View = ( UITipsView )compnent;
+        View.OnClickCloseView = CloseView;
+        View.OnCliCkGoShopping = GoShopping;
+        View.OnClickWatchVideo = WatchVideo;
+    }
+
+    void WatchVideo ()
+    {
+        GoogleMobileAdsScript.Instance.ShowAds ();
+    }
+    void CloseView ()
+    {
+        // Play resumes here; without resetting the time scale the game stays paused after the tips
+        // screen closes.
+        Time.timeScale = 1;
+        View.ChangeUI ( "MainView", false );
+    }
+
+    void GoShopping ()
+    {
+        // Passes true where closing passes false, unlike the return to MainView.
+        View.ChangeUI ( "ShopView", true );
+    }
+}
