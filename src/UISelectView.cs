@@ -1,10 +1,8 @@
-using Common;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
 using System;
 using DG.Tweening;
-using ToolsExtension = UnityEngine.ToolsExtension;
 
 public class UISelectView : UIBase
 {
