@@ -14,7 +14,7 @@ public class HandlerCreator : MonoBehaviour
             // The handler type is found by appending "Handler" to HandlerName, so a view named
             // "Shop" needs a class named ShopHandler with a constructor taking a UIBase.
             System.Type type = System.Type.GetType(HandlerName + "Handler");
-            UIHandler handler = System.Activator.CreateInstance(type,ViewComponent) as UIHandler;
+            UIHandler handler = System.Activator.CreateInstance(type, new object[] { ViewComponent }) as UIHandler;
             MonoSingleton<UIManager>.Instance.RegisterHandler(HandlerName, handler);
         }
 

@@ -11,7 +11,7 @@ public class SaveTests
     [Fact]
     public void FirstRunWritesDefaultsAndQuitOrPauseSavesChanges()
     {
-        Fresh.Start();
+        Play.Fresh();
         new GameObject("Managers").AddComponent<SaveManager>();
         SaveData first = ReadFile();
         Assert.Equal(1, first.NowLevel);
