@@ -79,8 +79,10 @@ public static class Commands
         return Enumerable.Range(0, balls.childCount).Select(i => balls.GetChild(i).gameObject).Where(g => g.activeInHierarchy).ToList();
     }
 
+    /// <summary>A frame passes while the ball flies to the target, then they touch.</summary>
     static string Touch(UIMainView main, GameObject target, string what)
     {
+        Engine.Frame();
         GameObject ball = BallsInFlight(main).FirstOrDefault();
         if (ball == null) return "no ball in flight";
         if (!Engine.Contact(ball, target)) return "nothing to touch at " + what;
@@ -110,6 +112,7 @@ public static class Commands
     {
         UIMainView main = MainView();
         if (main == null) return "no main view";
+        Engine.Frame();
         List<GameObject> balls = BallsInFlight(main);
         Transform floor = Shown(main.transform).First(t => t.tag == "Down");
         foreach (GameObject ball in balls) Engine.Contact(ball, floor.gameObject);

@@ -65,8 +65,67 @@ public static class Play
             foreach (Transform t in GetComponentsInChildren(child)) yield return t;
     }
 
-    public static string Run(string command)
+    /// <summary>Runs player commands, one a line; returns the last answer.</summary>
+    public static string Run(params string[] commands)
     {
-        return Commands.Execute(command);
+        string answer = null;
+        foreach (string command in commands) answer = Commands.Execute(command);
+        return answer;
+    }
+
+    /// <summary>
+    /// Replaces the level's blocks with these, made as the level build makes them (a Cube gets the
+    /// level's HP), then runs a frame so they start.
+    /// </summary>
+    public static void Layout(params (int row, int col, string kind)[] blocks)
+    {
+        GameManager gm = GameManager.Instance;
+        foreach (GameObject e in gm.EnemyList) { e.transform.SetParent(null); UnityEngine.Object.Destroy(e); }
+        gm.EnemyList.Clear();
+        gm.RayList.Clear();
+        int hp = SaveData.Instance.NowLevel * SaveData.Instance.NowLevel;
+        foreach (var (row, col, kind) in blocks)
+        {
+            GameObject block = GameManager.InstantiateGameObject(gm.gameObjects[row, col], Resources.Load<GameObject>("Prefabs/Balk/" + kind));
+            block.name = kind;
+            if (kind == "Cube")
+            {
+                block.GetComponent<AddGrade>().NowGrade = hp;
+                block.transform.GetChild(0).GetComponent<Text>().text = hp.ToString();
+            }
+            if (kind == "ShuRayBall") block.transform.eulerAngles = new Vector3(0, 0, 90);
+            if (kind.Contains("Ray")) gm.RayList.Add(block);
+            gm.EnemyList.Add(block);
+        }
+        Engine.Frame();
+    }
+
+    public static GameObject Block(int row, int col)
+    {
+        Transform cell = GameManager.Instance.gameObjects[row, col].transform;
+        return cell.childCount == 0 ? null : cell.GetChild(0).gameObject;
+    }
+
+    public static int Grade(int row, int col)
+    {
+        return Block(row, col).GetComponent<AddGrade>().NowGrade;
+    }
+
+    public static string Label(int row, int col)
+    {
+        return Block(row, col).transform.GetChild(0).GetComponent<Text>().text;
+    }
+
+    public static List<GameObject> BallsInFlight()
+    {
+        Transform balls = UIManager.Instance.GetUI<UIMainView>().Ball.transform.parent;
+        return balls.Cast<Transform>().Select(t => t.gameObject).Where(g => g.activeSelf).ToList();
+    }
+
+    /// <summary>A shot straight up, all balls out.</summary>
+    public static void Shoot()
+    {
+        Engine.Touch(0, 0);
+        Engine.Run(0.05f * SaveData.Instance.BallInt);
     }
 }
