@@ -329,9 +329,9 @@ public class MainViewHandler : UIHandler
         {
             SaveData.Instance.Coins = SaveData.Instance.Coins - _needMoney;
 
-            // The ball count stops at 25. After that, each level raises the attack to twice the
+            // The ball count stops at 25. From there, each level raises the attack to twice the
             // old BallLevel instead of adding a ball.
-            if (SaveData.Instance.BallInt > 25)
+            if (SaveData.Instance.BallInt >= 25)
             {
                 SaveData.Instance.BallInt = 25;
                 MonoSingleton<GameManager>.Instance.ballAtk = SaveData.Instance.BallLevel * 2;

@@ -905,8 +905,8 @@ public class UIMainView : UIBase
     }
 
     /// <summary>
-    /// Counts about 30 one-second ticks before the attack boost starts. The attack value is saved
-    /// here and written back when the boost begins.
+    /// Doubles the attack for about 30 one-second ticks. The attack value is saved here and
+    /// written back when the 60 second ring begins.
     /// </summary>
     IEnumerator IeWaitForAtkGo()
     {
@@ -914,6 +914,7 @@ public class UIMainView : UIBase
         float gotime = 0;
         AtkBg.fillAmount = 1;
         atk = GameManager.Instance.ballAtk;
+        GameManager.Instance.ballAtk = atk * 2;
         Debug.LogError(atk + "atk" +  GameManager.Instance.ballAtk);
         while (true)
         {
