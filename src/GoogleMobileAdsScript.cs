@@ -110,24 +110,24 @@ public class GoogleMobileAdsScript : MonoBehaviour
             case "Atk":
                 SaveData.Instance.AddAtkTime += 1;
                 UIManager.Instance.GetUI<UIMainView>().FreshItem();
-                if (UIManager.Instance.GetUI<UINewShopView>().gameObject.activeSelf)
+                if (UIManager.Instance.GetUI<UINewShopView>() && UIManager.Instance.GetUI<UINewShopView>().gameObject.activeSelf)
                     UIManager.Instance.GetUI<UINewShopView>().ShowDiamond();
                 break;
             case "Move":
                 SaveData.Instance.AddSpeedTime += 1;
                 UIManager.Instance.GetUI<UIMainView>().FreshItem();
-                if (UIManager.Instance.GetUI<UINewShopView>().gameObject.activeSelf)
+                if (UIManager.Instance.GetUI<UINewShopView>() && UIManager.Instance.GetUI<UINewShopView>().gameObject.activeSelf)
                     UIManager.Instance.GetUI<UINewShopView>().ShowDiamond();
                 break;
             case "PR":
                 SaveData.Instance.AddBombTime += 1;
                 UIManager.Instance.GetUI<UIMainView>().FreshItem();
-                if (UIManager.Instance.GetUI<UINewShopView>().gameObject.activeSelf)
+                if (UIManager.Instance.GetUI<UINewShopView>() && UIManager.Instance.GetUI<UINewShopView>().gameObject.activeSelf)
                     UIManager.Instance.GetUI<UINewShopView>().ShowDiamond();
                 break;
             case "20":
                 SaveData.Instance.Diamond += 20;
-                if (UIManager.Instance.GetUI<UINewShopView>().gameObject.activeSelf)
+                if (UIManager.Instance.GetUI<UINewShopView>() && UIManager.Instance.GetUI<UINewShopView>().gameObject.activeSelf)
                     UIManager.Instance.GetUI<UINewShopView>().ShowDiamond();
                 break;
             default:
