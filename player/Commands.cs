@@ -28,7 +28,7 @@ public static class Commands
             case "wait" when w.Length == 2 && Number(w[1], out a): Engine.Run(a); return "waited " + a + " s";
             case "show" when w.Length == 1: return Show();
             case "pause" when w.Length == 1: Engine.Pause(true); Engine.Pause(false); return "paused and resumed";
-            case "quit" when w.Length == 1: Engine.Quit(); return "quit";
+            case "quit" when w.Length == 1: Engine.Quit(); return "bye";
             default: return "unknown command: " + line.Trim();
         }
     }

@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using UnityEngine;
 
 /// <summary>
 /// The start: boots the game, then reads one command a line from standard input (see Commands).
@@ -24,13 +23,8 @@ public static class Program
         string line;
         while ((line = Console.ReadLine()) != null)
         {
-            if (line.Trim() == "quit")
-            {
-                Engine.Quit();
-                Console.WriteLine("saved, bye");
-                return 0;
-            }
             Console.WriteLine(Commands.Execute(line));
+            if (line.Trim() == "quit") return 0;
         }
         return 0;
     }

@@ -24,11 +24,7 @@ namespace GoogleMobileAds.Api
         public string Message { get; set; }
     }
 
-    public class Reward : EventArgs
-    {
-        public string Type { get; set; } = "reward";
-        public double Amount { get; set; } = 1;
-    }
+    public class Reward : EventArgs { }
 
     public class AdSize
     {

@@ -11,7 +11,6 @@ namespace UnityEngine
     {
         public static float timeScale { get; set; } = 1;
         public static float deltaTime { get { return Engine.FrameTime * timeScale; } }
-        public static float time { get { return (float)Engine.now; } }
         public static float fixedDeltaTime { get; set; } = 0.02f;
     }
 

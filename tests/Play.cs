@@ -20,6 +20,7 @@ public static class Play
         Directory.CreateDirectory(dir);
         Engine.Reset(dir);
         Engine.Output = null;
+        Scenes.ShowFlag = false;
         foreach (var (type, field) in new[] { (typeof(SaveData), "instance"), (typeof(Purchaser), "m_StoreController"),
             (typeof(Purchaser), "m_StoreExtensionProvider"), (typeof(NotifyManager), "callbacks") })
         {
