@@ -1,6 +1,6 @@
 // Stand-in for the Unity engine's serializer: Instantiate's deep copy of a hierarchy (public and
 // [SerializeField] fields of serializable types, references inside the copy pointing at the copy) and
-// the loader of the prefab files (the JSON form described in README.md).
+// the loader of the prefab files (the JSON form that README.md describes).
 using System;
 using System.Collections;
 using System.Collections.Generic;
