@@ -21,7 +21,7 @@ public static class Commands
         switch (w[0])
         {
             case "click" when w.Length == 2: return Click(w[1]);
-            case "touch" when twoNumbers: Engine.Touch(a, b); return "touched " + a + " " + b;
+            case "touch" when twoNumbers: return TouchScreen(a, b);
             case "hit" when twoNumbers: return HitCell((int)a, (int)b);
             case "hit" when w.Length == 2: return Hit(w[1]);
             case "land" when w.Length == 1: return Land();
@@ -66,6 +66,17 @@ public static class Commands
         if (button == null) return "no shown button " + name + " on " + (view == null ? "the screen" : view.ViewName);
         Engine.Click(button);
         return "clicked " + name;
+    }
+
+    /// <summary>Press, hold for a frame, release; tells the aim line as it stood while held.</summary>
+    static string TouchScreen(float x, float y)
+    {
+        Engine.Press(x, y);
+        Engine.Frame();
+        UIMainView main = MainView();
+        string aim = main != null && main.AimLine.activeSelf ? "aim " + Angle(main.AimLine.transform.eulerAngles.z) : "no aim showed";
+        Engine.Release();
+        return "touched " + x + " " + y + ", " + aim;
     }
 
     static UIMainView MainView()

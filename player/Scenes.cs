@@ -57,7 +57,8 @@ public static class Scenes
 
     /// <summary>
     /// Starts the game on a clean engine with that save folder: the Start scene, its loading bar
-    /// (each new % told to onProgress), then the Main scene and its first frame.
+    /// (each new % told to onProgress), then the Main scene, its first frame and the frame that
+    /// starts the blocks made on it.
     /// </summary>
     public static void Boot(string saveFolder, Action<string> onProgress)
     {
@@ -71,6 +72,7 @@ public static class Scenes
             UIStartView start = UnityEngine.Object.FindObjectOfType<UIStartView>();
             if (start != null && start.rate.text != last) onProgress?.Invoke(last = start.rate.text);
         }
+        Engine.Frame();
         Engine.Frame();
     }
 }

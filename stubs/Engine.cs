@@ -174,6 +174,8 @@ namespace UnityEngine
 
         static void Disable(GameObject o)
         {
+            // A body leaves the simulation with its object and comes back at rest.
+            foreach (Rigidbody2D body in o.components.OfType<Rigidbody2D>()) body.velocity = Vector2.zero;
             foreach (MonoBehaviour b in o.components.OfType<MonoBehaviour>().ToList())
             {
                 if (b.awoken && b.enabled) Send(b, "OnDisable");

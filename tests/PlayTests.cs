@@ -16,21 +16,24 @@ public class PlayTests
     public void AimShowsTowardThePressAndTheReleaseShootsEveryBallOnce()
     {
         Boot(change: s => s.BallInt = 3);
-        Engine.Press(300, -300);
-        Assert.True(main.AimLine.activeSelf);
-        Assert.Equal(360 - 36.87f, main.AimLine.transform.eulerAngles.z, 1);
-        Engine.Release();
-        Assert.False(main.AimLine.activeSelf);
-        Engine.Run(0.2f);
-        var balls = Play.BallsInFlight();
-        Assert.Equal(3, balls.Count);
-        Vector2 v = balls[0].GetComponent<Rigidbody2D>().velocity;
-        Assert.Equal(0.6f, v.x / v.magnitude, 3);
-        Assert.Equal(0.8f, v.y / v.magnitude, 3);
+        foreach (int x in new[] { 300, -300 })
+        {
+            Assert.Equal("touched " + x + " -300, aim " + (x > 0 ? "-36.9" : "36.9"), Play.Run("touch " + x + " -300"));
+            Assert.False(main.AimLine.activeSelf);
+            Engine.Run(0.2f);
+            var balls = Play.BallsInFlight();
+            Assert.Equal(3, balls.Count);
+            foreach (Vector2 v in balls.Select(b => b.GetComponent<Rigidbody2D>().velocity))
+            {
+                Assert.Equal(x / 500f, v.x / v.magnitude, 3);
+                Assert.Equal(0.8f, v.y / v.magnitude, 3);
+            }
 
-        Engine.Touch(0, 0);
-        Engine.Run(0.2f);
-        Assert.Equal(3, Play.BallsInFlight().Count);
+            Assert.Equal("touched 0 0, no aim showed", Play.Run("touch 0 0"));
+            Engine.Run(0.2f);
+            Assert.Equal(3, Play.BallsInFlight().Count);
+            Play.Run("land");
+        }
         Assert.Empty(Engine.Exceptions);
     }
 

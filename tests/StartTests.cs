@@ -46,7 +46,6 @@ public class StartTests
     public void LevelBuildFillsEmptyCellsByTheLevelBand(int level, int blocks)
     {
         Play.Boot(Play.Save(s => s.NowLevel = level));
-        Engine.Frame();
         var enemies = GameManager.Instance.EnemyList;
         Assert.Equal(blocks, enemies.Count);
         Assert.Equal(blocks, enemies.Select(e => e.transform.parent).Distinct().Count());
