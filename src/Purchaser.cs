@@ -333,6 +333,8 @@ public class Purchaser : MonoSingleton<Purchaser>, IStoreListener
             {
                 Debug.Log(string.Format("ProcessPurchase: FAIL. Unrecognized product: '{0}'", args.purchasedProduct.definition.id));
             }
+            if (UIManager.Instance.GetUI<UINewShopView>() && UIManager.Instance.GetUI<UINewShopView>().gameObject.activeSelf)
+                UIManager.Instance.GetUI<UINewShopView>().ShowDiamond();
         }
         // Complete tells the store the purchase is finished, and it is returned even for
         // unrecognized IDs. SaveData is changed in memory only here; it reaches disk when

@@ -62,8 +62,8 @@ public class UINewShopView : UIBase
         btn_6200.onClick.AddListener(Buy6200);
         btn_15000.onClick.AddListener(Buy15000);
         btn_CloseShop.onClick.AddListener(CloseShop);
-        // The diamond count is drawn only here, so it goes stale once a purchase changes
-        // SaveData.Instance.Diamond.
+        // The diamond count is drawn here; a video reward or a credited pack redraws it while
+        // the shop is open.
         ShowDiamond();
     }
 

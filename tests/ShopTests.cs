@@ -69,6 +69,7 @@ public class ShopTests
         StandInStore.Paid = true;
         Play.Run("click ShopButton", "click Buy" + pack + "Button");
         Assert.Equal(diamonds, SaveData.Instance.Diamond);
+        Assert.Equal(pack, Play.Text("DiamondText"));
         Assert.Contains(Engine.Log, l => l.StartsWith("AppsFlyer.trackRichEvent af_add_payment_info") && l.Contains("af_revenue=" + revenue));
         Assert.Contains(Engine.Log, l => l.StartsWith("FB.LogAppEvent fb_mobile_purchase") && l.Contains("fb_success=" + revenue));
         Assert.Empty(Engine.Exceptions);
