@@ -54,10 +54,7 @@ public class GameObjectPool : MonoSingleton<GameObjectPool>
     private IEnumerator CloseDelay(GameObject obj, float time)
     {
         yield return new WaitForSeconds(time);
-        if (obj)
-        {
-            obj.SetActive(false);
-        }
+        obj.SetActive(false);
     }
 
     private GameObject FindFree(GameObject prefab)
@@ -68,7 +65,6 @@ public class GameObjectPool : MonoSingleton<GameObjectPool>
             list = new List<GameObject>();
             pool.Add(prefab, list);
         }
-        list.RemoveAll(e => e == null);
         return list.Find(e => !e.activeSelf);
     }
 }

@@ -127,7 +127,7 @@ public class GoogleMobileAdsScript : MonoBehaviour
                 break;
             case "20":
                 SaveData.Instance.Diamond += 20;
-                if (UIManager.Instance.GetUI<UINewShopView>() && UIManager.Instance.GetUI<UINewShopView>().gameObject.activeSelf)
+                if (UIManager.Instance.GetUI<UINewShopView>().gameObject.activeSelf)
                     UIManager.Instance.GetUI<UINewShopView>().ShowDiamond();
                 break;
             default:

@@ -9,11 +9,11 @@ using UnityEngine.Purchasing.Security;
 
 namespace UnityEngine.Purchasing
 {
-    public enum ProductType { Consumable, NonConsumable, Subscription }
+    public enum ProductType { Consumable, Subscription }
 
-    public enum PurchaseProcessingResult { Complete, Pending }
+    public enum PurchaseProcessingResult { Complete }
 
-    public enum PurchaseFailureReason { PurchasingUnavailable, ProductUnavailable, PaymentDeclined, UserCancelled, Unknown }
+    public enum PurchaseFailureReason { PaymentDeclined }
 
     public enum InitializationFailureReason { PurchasingUnavailable, NoProductsAvailable, AppNotKnown }
 
@@ -170,7 +170,7 @@ namespace UnityEngine.Purchasing.Security
         string transactionID { get; }
     }
 
-    public enum GooglePlayPurchaseState { Purchased, Cancelled, Refunded }
+    public enum GooglePlayPurchaseState { Purchased }
 
     public class GooglePlayReceipt : IPurchaseReceipt
     {

@@ -143,19 +143,10 @@ namespace UnityEngine
 
         static object Convert(JToken value, Type type, GameObject root)
         {
-            if (type == typeof(Vector3) || type == typeof(Vector2))
+            if (type == typeof(Vector3))
             {
                 float[] v = value.ToObject<float[]>();
-                var v3 = new Vector3(v[0], v[1], v.Length > 2 ? v[2] : 0);
-                return type == typeof(Vector3) ? v3 : (object)(Vector2)v3;
-            }
-            if (type.IsArray || (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>)))
-            {
-                Type element = type.IsArray ? type.GetElementType() : type.GetGenericArguments()[0];
-                object[] items = value.Select(v => Convert(v, element, root)).ToArray();
-                Array array = Array.CreateInstance(element, items.Length);
-                items.CopyTo(array, 0);
-                return type.IsArray ? array : Activator.CreateInstance(type, array);
+                return new Vector3(v[0], v[1], v[2]);
             }
             if (type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type))
             {

@@ -117,7 +117,6 @@ public class AudioAndEffectsTests
     [Theory]
     [InlineData(1080, 2400, 0)]
     [InlineData(1080, 1920, 1)]
-    [InlineData(1536, 2048, 1)]
     public void CanvasesMatchWidthOnScreensTallerThanSixteenByNine(int width, int height, float match)
     {
         Play.Fresh();

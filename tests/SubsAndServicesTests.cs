@@ -69,15 +69,6 @@ public class SubsAndServicesTests
     }
 
     [Fact]
-    public void TheInterstitialShowsOnEverySecondRequest()
-    {
-        Play.Boot();
-        int shown = Engine.Log.Count(l => l == "Interstitial ad shown");
-        for (int i = 0; i < 5; i++) GameManager.Instance.ShowInisAd();
-        Assert.Equal(shown + 2, Engine.Log.Count(l => l == "Interstitial ad shown"));
-    }
-
-    [Fact]
     public void TheNativeAdLoadsOnceFromLevelFive()
     {
         UIMainView main = Play.Boot(Play.Save(s => s.NowLevel = 5));

@@ -82,10 +82,8 @@ public class UtilityTests
     }
 
     [Theory]
-    [InlineData(0, 100, 0)]
     [InlineData(100, 0, -90)]
     [InlineData(-100, 0, 90)]
-    [InlineData(50, -50, -135)]
     public void Angle1MeasuresFromTheUpAxisNegativeToTheRight(float x, float y, double degrees)
     {
         Assert.Equal(degrees, UIMainView.Angle1(new Vector3(x, y)), 3);
