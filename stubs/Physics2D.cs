@@ -1,6 +1,7 @@
-// Stand-in for Unity's 2D physics components. Nothing is simulated: a body keeps its velocity
-// (AddForce adds force / mass times the fixed step) and colliders keep enabled and isTrigger; the host
-// says when two objects touch (Engine.Contact), and the contact messages carry these.
+// Stand-in for Unity's 2D physics components. Nothing is simulated: a body keeps its velocity while
+// its object is active (AddForce adds force / mass times the fixed step) and colliders keep enabled
+// and isTrigger; the host says when two objects touch (Engine.Contact), and the contact messages
+// carry these.
 namespace UnityEngine
 {
     public class Rigidbody2D : Component
