@@ -230,7 +230,7 @@ public class AddBall : MonoBehaviour
                         {
                             if (Have.transform.GetChild(0).GetComponent<AddBall>().HaveBoom == false)
                             {
-                                Ray(Have.transform.GetChild(0).gameObject);
+                                Have.transform.GetChild(0).GetComponent<AddBall>().Ray(Have.transform.GetChild(0).gameObject);
                             }
 
                         }
@@ -259,7 +259,7 @@ public class AddBall : MonoBehaviour
                         {
                             if (Have.transform.GetChild(0).GetComponent<AddBall>().HaveBoom == false)
                             {
-                                ShuRay(Have.transform.GetChild(0).gameObject);
+                                Have.transform.GetChild(0).GetComponent<AddBall>().ShuRay(Have.transform.GetChild(0).gameObject);
                             }
                         }
                     }
@@ -413,7 +413,7 @@ public class AddBall : MonoBehaviour
                         {
                             if (objx.transform.GetChild(0).GetComponent<AddBall>().HaveBoom == false)
                             {
-                                Ray(objx.transform.GetChild(0).gameObject);
+                                objx.transform.GetChild(0).GetComponent<AddBall>().Ray(objx.transform.GetChild(0).gameObject);
                             }
                         }
                     }
@@ -436,7 +436,7 @@ public class AddBall : MonoBehaviour
                     {
                         if (objx.transform.GetChild(0).GetComponent<AddBall>().HaveBoom == false)
                         {
-                            ShuRay(objx.transform.GetChild(0).gameObject);
+                            objx.transform.GetChild(0).GetComponent<AddBall>().ShuRay(objx.transform.GetChild(0).gameObject);
                         }
                     }
                 }
@@ -473,12 +473,11 @@ public class AddBall : MonoBehaviour
             SendList = new List<GameObject>();
         }
 
-        // Covers rows 0..4 of gameObjects in this column. Unlike Ray, it does not check
-        // activeSelf.
+        // Covers rows 0..4 of gameObjects in this column; like Ray, it skips an inactive block.
         for (int i = 0; i < 5; i++)
         {
             GameObject objx = GameManager.Instance.gameObjects[i, Y];
-            if (objx.transform.childCount != 0)
+            if (objx.transform.childCount != 0 && objx.transform.GetChild(0).gameObject.activeSelf)
             {
                 if (objx.transform.GetChild(0).name == "Cube")
                 {
@@ -567,7 +566,7 @@ public class AddBall : MonoBehaviour
                 {
                     if (objx.transform.GetChild(0).GetComponent<AddBall>().HaveBoom == false)
                     {
-                        Ray(objx.transform.GetChild(0).gameObject);
+                        objx.transform.GetChild(0).GetComponent<AddBall>().Ray(objx.transform.GetChild(0).gameObject);
                     }
                 }
                 else if (objx.transform.GetChild(0).name == "AddBall")
@@ -591,7 +590,7 @@ public class AddBall : MonoBehaviour
                     {
                         if (objx.transform.GetChild(0).GetComponent<AddBall>().HaveBoom == false)
                         {
-                            ShuRay(objx.transform.GetChild(0).gameObject);
+                            objx.transform.GetChild(0).GetComponent<AddBall>().ShuRay(objx.transform.GetChild(0).gameObject);
                         }
                     }
                 }

@@ -117,7 +117,10 @@ public class AddGrade : MonoBehaviour
         if (CanChangSprite)
         {
             if (gameObject.activeSelf)
+            {
+                CanChangSprite = false;
                 StartCoroutine(ChangeColor());
+            }
         }
 
     }

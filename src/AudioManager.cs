@@ -90,14 +90,14 @@ public class AudioManager : MonoSingleton<AudioManager> {
 
         // 改变当前的音效的音量
         foreach (AudioSource audio in effects) {
-            audio.volume = vol;
+            audio.volume = saveData.MuteEffect ? 0 : vol;
         }
     }
 
     public void ChangeBgmVolume(float vol) {
         saveData.BgmVolume = vol;
         if (bgm != null) {
-            bgm.volume = vol;
+            bgm.volume = saveData.MuteBgm ? 0 : vol;
         }
     }
 

@@ -85,6 +85,7 @@ public class GoogleMobileAdsScript : MonoBehaviour
         print(
             "HandleRewardBasedVideoFailedToLoad event received with message: "
                              + args.Message);
+        RequestRewardBasedVideo();
     }
 
     public void HandleRewardBasedVideoOpened(object sender, EventArgs args)

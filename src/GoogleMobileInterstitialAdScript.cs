@@ -58,6 +58,8 @@ public class GoogleMobileInterstitialAdScript : MonoBehaviour
         print(
             "HandleFailedToReceiveAd event received with message: "
                              + args.Message);
+        this.interstitial.Destroy();
+        RequestInterstitial();
     }
 
     public void HandleOnAdOpened(object sender, EventArgs args)
@@ -67,6 +69,7 @@ public class GoogleMobileInterstitialAdScript : MonoBehaviour
     public void HandleOnAdClosed(object sender, EventArgs args)
     {
         print("HandleAdClosed event received");
+        this.interstitial.Destroy();
         RequestInterstitial();
     }
 

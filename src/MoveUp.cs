@@ -76,7 +76,7 @@ public class MoveUp : MonoBehaviour
             }
             if (go.transform.localPosition.x < xdis)
             {
-                go.transform.Translate(Vector3.left * speed);
+                go.transform.Translate(Vector3.right * speed);
             }
             if (go.transform.localPosition.z < zdis)
             {

@@ -22,12 +22,11 @@ public class TipsViewHandler : UIHandler
         // Play resumes here; without resetting the time scale the game stays paused after the tips
         // screen closes.
         Time.timeScale = 1;
-        View.ChangeUI ( "MainView", false );
+        View.ChangeUI ( "MainView", true );
     }
 
     void GoShopping ()
     {
-        // Passes true where closing passes false, unlike the return to MainView.
         View.ChangeUI ( "ShopView", true );
     }
 }

@@ -871,7 +871,7 @@ public class UIMainView : UIBase
         Debug.LogError(EnemyList.Count);
         yield return new WaitUntil(() => EnemyList.Count == 0);
         // The ball count is capped to 25 between levels.
-        if (SaveData.Instance.BallInt > 26)
+        if (SaveData.Instance.BallInt > 25)
         {
             SaveData.Instance.BallInt = 25;
             FreshBallInt();

@@ -92,7 +92,10 @@ public class UIStartView : UIBase
 
     public void ShowProgressBar(int id)
     {
-        StartCoroutine("LoadScene", id);
+        if (_async == null)
+        {
+            StartCoroutine("LoadScene");
+        }
     }
 
 }

@@ -1,5 +1,6 @@
 // Stand-in for the Google Mobile Ads plugin (GoogleMobileAds.Api). No network: LoadAd loads at once
-// (OnAdLoaded, IsLoaded true); Show unloads, then raises opening, (started, rewarded,) closed, each
+// (OnAdLoaded, IsLoaded true), except a rewarded video's first FailingLoads loads, which only a test
+// sets (OnAdFailedToLoad); Show unloads, then raises opening, (started, rewarded,) closed, each
 // handler a callback of its own whose exception is logged without stopping the others.
 using System;
 using UnityEngine;
@@ -57,6 +58,10 @@ namespace GoogleMobileAds.Api
 
         public bool IsLoaded() { return loaded; }
 
+        public void Destroy() { loaded = false; }
+
+        protected void FailedToLoad() { Raise(OnAdFailedToLoad, new AdFailedToLoadEventArgs { Message = "Network Error" }); }
+
         protected void Opening() { loaded = false; Raise(OnAdOpening, EventArgs.Empty); }
 
         protected void Closed() { Raise(OnAdClosed, EventArgs.Empty); }
@@ -65,8 +70,6 @@ namespace GoogleMobileAds.Api
     public class BannerView : Ad
     {
         public BannerView(string adUnitId, AdSize adSize, AdPosition position) { }
-
-        public void Destroy() { loaded = false; }
     }
 
     public class InterstitialAd : Ad
@@ -87,12 +90,20 @@ namespace GoogleMobileAds.Api
 
         public static RewardBasedVideoAd Instance { get { return instance ?? (instance = new RewardBasedVideoAd()); } }
 
-        internal static void Reset() { instance = null; }
+        /// <summary>Loads that fail as with no network, first; only a test's own call sets it.</summary>
+        public static int FailingLoads { get; set; }
+
+        internal static void Reset() { instance = null; FailingLoads = 0; }
 
         public event EventHandler<EventArgs> OnAdStarted;
         public event EventHandler<Reward> OnAdRewarded;
 
-        public void LoadAd(AdRequest request, string adUnitId) { LoadAd(request); }
+        public void LoadAd(AdRequest request, string adUnitId)
+        {
+            if (FailingLoads == 0) { LoadAd(request); return; }
+            FailingLoads--;
+            FailedToLoad();
+        }
 
         public void Show()
         {

@@ -154,20 +154,25 @@ public class PlayTests
         Assert.Empty(Engine.Exceptions);
     }
 
-    [Fact]
-    public void ARayDamagesAtLeastOneAndStaysUntilItsFirstBeamsCubesAreGone()
+    [Theory]
+    [InlineData(false)]
+    [InlineData(true)]
+    public void ARayDamagesAtLeastOneAndStaysUntilItsFirstBeamsCubesAreGone(bool chained)
     {
         Boot(2);
-        Play.Layout((2, 2, "RayBall"), (2, 8, "Cube"), (0, 0, "Cube"));
+        var blocks = new[] { (2, 2, "RayBall"), (2, 8, "Cube"), (0, 0, "Cube"), (2, 5, "RayBall") };
+        Play.Layout(blocks.Take(chained ? 4 : 3).ToArray());
         Play.Shoot();
         Play.Run("hit 2 2");
-        Assert.Equal(3, Play.Grade(2, 8));
+        Assert.Equal(chained ? 2 : 3, Play.Grade(2, 8));
         Engine.Run(0.5f);
         Assert.NotNull(Play.Block(2, 2));
-        Play.Run("hit 2 8", "hit 2 8");
+        Assert.Equal(chained, Play.Block(2, 5) != null);
+        Play.Run(chained ? new[] { "hit 2 8" } : new[] { "hit 2 8", "hit 2 8" });
         Assert.Null(Play.Block(2, 8));
         Engine.Frame();
         Assert.Null(Play.Block(2, 2));
+        Assert.Null(Play.Block(2, 5));
         Assert.DoesNotContain(GameManager.Instance.RayList, r => r != null);
         Assert.Empty(Engine.Exceptions);
     }

@@ -113,6 +113,7 @@ public class ScreensTests
         Time.timeScale = 0.5f;
         Play.Run("click CloseButton");
         Assert.Same(main, Commands.TopView());
+        Assert.False(tips.gameObject.activeSelf);
         Assert.Equal(1, Time.timeScale);
         Assert.Empty(Engine.Exceptions);
     }

@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using GoogleMobileAds.Api;
 using UnityEngine;
 using UnityEngine.Purchasing;
 using UnityEngine.Purchasing.Security;
@@ -18,6 +19,7 @@ public class ShopTests
     public void MainViewVideosGiveABoostChargeAndTheShopVideoTwentyDiamonds()
     {
         Boot(s => { s.AddAtkTime = 0; s.AddSpeedTime = 0; s.AddBombTime = 0; });
+        RewardBasedVideoAd.FailingLoads = 1;
         Engine.Click(main.btn_Video1);
         Engine.Click(main.btn_Video2);
         Engine.Click(main.btn_Video3);
