@@ -31,8 +31,8 @@ public class MainViewHandler : UIHandler
         //订阅事件
         View.OnClickSubsFunc = SubsFunction;
 
-        //订阅抖动方法
-        View.OnClickShakeFunc = Bomb;
+        //订阅炸弹升级方法
+        View.OnClickBombUpFunc = BombUpFunction;
 
         //订阅射线方法
         View.OnClickRayFunc = RayFunction;
@@ -62,7 +62,7 @@ public class MainViewHandler : UIHandler
         View.OnClickShop = Shop;
 
         //订阅炸弹方法
-        View.OnClickNBomb = ShakeFunction;
+        View.OnClickNBomb = NBombFunction;
 
         //订阅帮助方法
         View.OnClickHelp = Help;
@@ -123,8 +123,8 @@ public class MainViewHandler : UIHandler
 
     }
 
-    //震动方法函数
-    void ShakeFunction() {
+    //全屏炸弹方法函数
+    void NBombFunction() {
 
         // The bomb is locked until NowLevel reaches 3, and it also waits for the GameManager
         // cooldown flag.
@@ -363,7 +363,7 @@ public class MainViewHandler : UIHandler
         }
     }
     //BombUp
-    void Bomb()
+    void BombUpFunction()
     {
         float _needMoney;
 

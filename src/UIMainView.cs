@@ -75,7 +75,7 @@ public class UIMainView : UIBase
     /// </summary>
     public OrderCallback OnClickSubsFunc;
 
-    public OrderCallback OnClickShakeFunc;
+    public OrderCallback OnClickBombUpFunc;
     public OrderCallback OnClickRayFunc;
     public OrderCallback OnClickLevelFunc;
     public OrderCallback OnClickCoinsFunc;
@@ -181,7 +181,7 @@ public class UIMainView : UIBase
         EnemyList = GameManager.Instance.EnemyList;
         BallList = GameManager.Instance.BallPool;
         btn_Subs.onClick.AddListener(SubsFunc);
-        btn_Shake.onClick.AddListener(ShakeFunc);
+        btn_Shake.onClick.AddListener(BombUpFunc);
         btn_Ray.onClick.AddListener(RayFunc);
         btn_LevelUp.onClick.AddListener(LevelUpFunc);
         btn_CoinsUp.onClick.AddListener(CoinsUpFunc);
@@ -584,9 +584,9 @@ public class UIMainView : UIBase
         OnClickSubsFunc();
     }
 
-    void ShakeFunc()
+    void BombUpFunc()
     {
-        OnClickShakeFunc();
+        OnClickBombUpFunc();
     }
 
 
