@@ -54,7 +54,7 @@ public class GameManager : MonoSingleton<GameManager> {
     public bool CanDoubleAtk = true;
     public bool CanDoubleMove = true;
     public bool CanDoublePR = true;
-    public bool CanNBmob = true;
+    public bool CanNBomb = true;
 
     // 关卡ID
     public int SelectLevel;

@@ -98,7 +98,7 @@ public class MainViewHandler : UIHandler
         //订阅看视频3方法
         View.OnClickWatchVideo3 = WatchVideo3;
 
-        View.OnClickReduceNbombCd = ReduceNBmobCd;
+        View.OnClickReduceNbombCd = ReduceNBombCd;
 
         //订阅关注方法
         View.OnClickMore = More;
@@ -133,7 +133,7 @@ public class MainViewHandler : UIHandler
             return;
         }
 
-        if (!MonoSingleton<GameManager>.Instance.CanNBmob)
+        if (!MonoSingleton<GameManager>.Instance.CanNBomb)
         {
             return;
         }
@@ -636,7 +636,7 @@ public class MainViewHandler : UIHandler
     }
 
     //减少Nbomb的Cd
-    void ReduceNBmobCd()
+    void ReduceNBombCd()
     {
 
         // The cooldown can be skipped only while it is still counting down, and the player needs

@@ -122,9 +122,9 @@ public class UIMainView : UIBase
     private double DoubleAtkComp;
     private double DoubleMoveComp;
     private double DoublePRComp;
-    private TimeSpan NBmobTime;
-    private TimeSpan NewNBmobTime;
-    private double NBmobComp;
+    private TimeSpan NBombTime;
+    private TimeSpan NewNBombTime;
+    private double NBombComp;
     private bool CanGoOn = true;
     private double AtkMin = 60;
     private float WaitForAtkGo = 30;
@@ -1114,20 +1114,20 @@ public class UIMainView : UIBase
     /// </summary>
     IEnumerator ieNBombCd()
     {
-        GameManager.Instance.CanNBmob = false;
-        NBmobTime = new TimeSpan(SaveData.Instance.UseNbombTime.Ticks);
+        GameManager.Instance.CanNBomb = false;
+        NBombTime = new TimeSpan(SaveData.Instance.UseNbombTime.Ticks);
         ReduceButtonObj.SetActive(true);
         while (true)
         {
-            NewNBmobTime = new TimeSpan(System.DateTime.Now.Ticks);
-            NBmobComp = NewNBmobTime.Subtract(NBmobTime).TotalSeconds;
-            int TimeCha = (int) (NBombMin - NBmobComp);
+            NewNBombTime = new TimeSpan(System.DateTime.Now.Ticks);
+            NBombComp = NewNBombTime.Subtract(NBombTime).TotalSeconds;
+            int TimeCha = (int) (NBombMin - NBombComp);
             int Minute = TimeCha / 60;
             int Second = TimeCha % 60;
             text_NBombCd.text = string.Format("{0:D2}:{1:D2}", Minute, Second);
             if (TimeCha <= 0)
             {
-                GameManager.Instance.CanNBmob = true;
+                GameManager.Instance.CanNBomb = true;
                 text_NBombCd.text = "Can Use";
                 ReduceButtonObj.SetActive(false);
                 btn_NBomb.gameObject.SetActive(true);

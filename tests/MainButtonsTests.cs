@@ -202,7 +202,7 @@ public class MainButtonsTests
         Play.Run("click ReduceCdButton");
         Assert.Equal(skipped ? 1 : 100, SaveData.Instance.Diamond);
         Assert.Equal(skipped, Play.Text("NBombCdText") == "Can Use");
-        Assert.Equal(skipped, GameManager.Instance.CanNBmob);
+        Assert.Equal(skipped, GameManager.Instance.CanNBomb);
     }
 
     [Fact]
