@@ -158,14 +158,14 @@ public class UIMainView : UIBase
 
     #region DoublePRBlank
 
-    private List<GameObject> DoubleAid1 = new List<GameObject>();
-    private List<GameObject> DoubleAid2 = new List<GameObject>();
+    private List<GameObject> DroppedBombs = new List<GameObject>();
+    private List<GameObject> DroppedRays = new List<GameObject>();
 
     #endregion
 
 
-    int BaltNum;
-    int BaltHp;
+    int BlockCount;
+    int BlockHp;
     int atk;
     
     void Start()
@@ -211,7 +211,7 @@ public class UIMainView : UIBase
         btn_OpenAd.onClick.AddListener(OpenAd);
         btn_VipButton.gameObject.SetActive(false);
         // The interstitial is shown 3 seconds after the screen starts.
-        StartCoroutine(WaitToShowIntersititial());
+        StartCoroutine(WaitToShowInterstitial());
         btn_VipButton.onClick.AddListener(VIP);
         AddToGridDic();
         FreshItem();
@@ -741,48 +741,48 @@ public class UIMainView : UIBase
         {
             GameManager.Instance.RayList.Clear();
         }
-        int number = SaveData.Instance.NowLevel;
-        text_Level.text = number.ToString();
+        int level = SaveData.Instance.NowLevel;
+        text_Level.text = level.ToString();
         // Block count steps up with the level: 20 up to 15, 25 up to 30, up to 50 by 200, and past
         // 200 a random 46 to 52.
-        if (number <= 15)
+        if (level <= 15)
         {
-            BaltNum = 20;
+            BlockCount = 20;
         }
-        else if (number > 15 && number <= 30)
+        else if (level > 15 && level <= 30)
         {
-            BaltNum = 25;
+            BlockCount = 25;
         }
-        else if (number > 30 && number <= 50)
+        else if (level > 30 && level <= 50)
         {
-            BaltNum = 30;
+            BlockCount = 30;
         }
-        else if (number > 50 && number <= 100)
+        else if (level > 50 && level <= 100)
         {
-            BaltNum = 35;
+            BlockCount = 35;
         }
-        else if (number > 100 && number <= 150)
+        else if (level > 100 && level <= 150)
         {
-            BaltNum = 40;
+            BlockCount = 40;
         }
-        else if (number > 150 && number <= 200)
+        else if (level > 150 && level <= 200)
         {
-            BaltNum = 50;
+            BlockCount = 50;
         }
         else
         {
-            BaltNum = UnityEngine.Random.Range(46, 53);
+            BlockCount = UnityEngine.Random.Range(46, 53);
         }
 
         // Block hit points are the level squared, e.g. level 12 gives 144.
-        BaltHp = number * number;
-        // This loop ends only when enough empty cells exist; the grid needs at least BaltNum free
+        BlockHp = level * level;
+        // This loop ends only when enough empty cells exist; the grid needs at least BlockCount free
         // cells or it never finishes.
-        while (EnemyList.Count != BaltNum)
+        while (EnemyList.Count != BlockCount)
         {
-            int X = UnityEngine.Random.Range(0, Grid.Length);
-            int Y = UnityEngine.Random.Range(0, Grid[X].transform.childCount);
-            string BallName = "Cube";
+            int row = UnityEngine.Random.Range(0, Grid.Length);
+            int column = UnityEngine.Random.Range(0, Grid[row].transform.childCount);
+            string blockName = "Cube";
             // Each cell draws one of five kinds evenly. Range(0, 100) on ints gives 0 to 99, so
             // the checks below hit about 31%, 51% and 26% of the time; a failed check leaves a
             // plain "Cube".
@@ -791,34 +791,30 @@ public class UIMainView : UIBase
                 case 0:
                     break;
                 case 1:
-                    float random1 = UnityEngine.Random.Range(0, 100);
-                    if (random1 <= 30)
+                    if (UnityEngine.Random.Range(0, 100) <= 30)
                     {
-                        BallName = "AddBall";
+                        blockName = "AddBall";
                     }
 
                     break;
                 case 2:
-                    float random2 = UnityEngine.Random.Range(0, 100);
-                    if (random2 <= 50)
+                    if (UnityEngine.Random.Range(0, 100) <= 50)
                     {
-                        BallName = "BombBall";
+                        blockName = "BombBall";
                     }
 
                     break;
                 case 3:
-                    float random3 = UnityEngine.Random.Range(0, 100);
-                    if (random3 <= 25)
+                    if (UnityEngine.Random.Range(0, 100) <= 25)
                     {
-                        BallName = "RayBall";
+                        blockName = "RayBall";
                     }
 
                     break;
                 case 4:
-                    float random4 = UnityEngine.Random.Range(0, 100);
-                    if (random4 <= 25)
+                    if (UnityEngine.Random.Range(0, 100) <= 25)
                     {
-                        BallName = "ShuRayBall";
+                        blockName = "ShuRayBall";
                     }
 
                     break;
@@ -826,36 +822,36 @@ public class UIMainView : UIBase
                     break;
             }
 
-            GameObject createObject = Grid[X].transform.GetChild(Y).gameObject;
-            GameObject RsObject =
-                GameManager.AssetRelate.ResourcesLoadCheckNull<GameObject>("Prefabs/Balk/" + BallName);
+            GameObject cell = Grid[row].transform.GetChild(column).gameObject;
+            GameObject prefab =
+                GameManager.AssetRelate.ResourcesLoadCheckNull<GameObject>("Prefabs/Balk/" + blockName);
             // An occupied cell is skipped and redrawn, so no cell ever holds two blocks.
-            if (createObject.transform.childCount != 0)
+            if (cell.transform.childCount != 0)
             {
                 continue;
             }
 
-            GameObject CreateCube = GameManager.InstantiateGameObject(createObject, RsObject);
-            CreateCube.name = BallName;
+            GameObject block = GameManager.InstantiateGameObject(cell, prefab);
+            block.name = blockName;
             // Only plain cubes carry hit points; the special blocks carry none.
-            if (BallName == "Cube")
+            if (blockName == "Cube")
             {
-                CreateCube.transform.GetChild(0).GetComponent<Text>().text = BaltHp.ToString();
-                CreateCube.transform.GetComponent<AddGrade>().NowGrade = BaltHp;
+                block.transform.GetChild(0).GetComponent<Text>().text = BlockHp.ToString();
+                block.transform.GetComponent<AddGrade>().NowGrade = BlockHp;
             }
-            else if (BallName == "ShuRayBall")
+            else if (blockName == "ShuRayBall")
             {
                 // "ShuRayBall" is the ray block turned 90 degrees; both ray kinds are kept in
                 // RayList.
-                CreateCube.transform.eulerAngles = new Vector3(0, 0, 90);
-                GameManager.Instance.RayList.Add(CreateCube);
+                block.transform.eulerAngles = new Vector3(0, 0, 90);
+                GameManager.Instance.RayList.Add(block);
             }
-            else if (BallName == "RayBall")
+            else if (blockName == "RayBall")
             {
-                GameManager.Instance.RayList.Add(CreateCube);
+                GameManager.Instance.RayList.Add(block);
             }
 
-            EnemyList.Add(CreateCube);
+            EnemyList.Add(block);
         }
 
         StartCoroutine("WaitForNext");
@@ -947,9 +943,9 @@ public class UIMainView : UIBase
         {
             NewAtkTime = new TimeSpan(System.DateTime.Now.Ticks);
             DoubleAtkComp = NewAtkTime.Subtract(DoubleAtkTime).TotalSeconds;
-            int TimeCha = (int) (AtkMin - DoubleAtkComp);
+            int secondsLeft = (int) (AtkMin - DoubleAtkComp);
             AtkBg.fillAmount = 1 - (float)(DoubleAtkComp / AtkMin);
-            if (TimeCha <= 0)
+            if (secondsLeft <= 0)
             {
                 GameManager.Instance.CanDoubleAtk = true;
                 AtkBg.fillAmount = 0;
@@ -1001,9 +997,9 @@ public class UIMainView : UIBase
         {
             NewMoveTime = new TimeSpan(System.DateTime.Now.Ticks);
             DoubleMoveComp = NewMoveTime.Subtract(DoubleMoveTime).TotalSeconds;
-            int TimeCha = (int) (MoveMin - DoubleMoveComp);
+            int secondsLeft = (int) (MoveMin - DoubleMoveComp);
             MoveBg.fillAmount = 1 - (float)(DoubleMoveComp / MoveMin);
-            if (TimeCha <= 0)
+            if (secondsLeft <= 0)
             {
                 GameManager.Instance.CanDoubleMove = true;
                 MoveBg.fillAmount = 0;
@@ -1021,46 +1017,46 @@ public class UIMainView : UIBase
     public void StartDoublePr()
     {
 
-        if (DoubleAid1.Count > 0)
+        if (DroppedBombs.Count > 0)
         {
-            DoubleAid1.Clear();
+            DroppedBombs.Clear();
         }
 
-        if (DoubleAid2.Count > 0)
+        if (DroppedRays.Count > 0)
         {
-            DoubleAid2.Clear();
+            DroppedRays.Clear();
         }
 
-        while (DoubleAid1.Count < 1)
+        while (DroppedBombs.Count < 1)
         {
-            int X = UnityEngine.Random.Range(0, 5);
-            int Y = UnityEngine.Random.Range(0, 11);
-            if (GameManager.Instance.gameObjects[X, Y].transform.childCount == 0)
+            int row = UnityEngine.Random.Range(0, 5);
+            int column = UnityEngine.Random.Range(0, 11);
+            if (GameManager.Instance.gameObjects[row, column].transform.childCount == 0)
             {
-                GameObject RayObject =
+                GameObject prefab =
                     GameManager.AssetRelate.ResourcesLoadCheckNull<GameObject>("Prefabs/Balk/BombBall");
-                GameObject RayBall1 =
-                    GameManager.InstantiateGameObject(GameManager.Instance.gameObjects[X, Y], RayObject);
-                RayBall1.name = "BombBall";
-                DoubleAid1.Add(RayBall1);
-                EnemyList.Add(RayBall1);
+                GameObject bombBall =
+                    GameManager.InstantiateGameObject(GameManager.Instance.gameObjects[row, column], prefab);
+                bombBall.name = "BombBall";
+                DroppedBombs.Add(bombBall);
+                EnemyList.Add(bombBall);
             }
         }
 
-        while (DoubleAid2.Count < 1)
+        while (DroppedRays.Count < 1)
         {
-            int X = UnityEngine.Random.Range(0, 5);
-            int Y = UnityEngine.Random.Range(0, 11);
-            if (GameManager.Instance.gameObjects[X, Y].transform.childCount == 0)
+            int row = UnityEngine.Random.Range(0, 5);
+            int column = UnityEngine.Random.Range(0, 11);
+            if (GameManager.Instance.gameObjects[row, column].transform.childCount == 0)
             {
-                GameObject RayObject =
+                GameObject prefab =
                     GameManager.AssetRelate.ResourcesLoadCheckNull<GameObject>("Prefabs/Balk/RayBall");
-                GameObject RayBall2 =
-                    GameManager.InstantiateGameObject(GameManager.Instance.gameObjects[X, Y], RayObject);
-                RayBall2.name = "RayBall";
-                DoubleAid2.Add(RayBall2);
-                GameManager.Instance.RayList.Add(RayBall2);
-                EnemyList.Add(RayBall2);
+                GameObject rayBall =
+                    GameManager.InstantiateGameObject(GameManager.Instance.gameObjects[row, column], prefab);
+                rayBall.name = "RayBall";
+                DroppedRays.Add(rayBall);
+                GameManager.Instance.RayList.Add(rayBall);
+                EnemyList.Add(rayBall);
             }
         }
 
@@ -1079,9 +1075,9 @@ public class UIMainView : UIBase
         {
             NewPrTime = new TimeSpan(System.DateTime.Now.Ticks);
             DoublePRComp = NewPrTime.Subtract(DoublePRTime).TotalSeconds;
-            int TimeCha = (int) (PrMin - DoublePRComp);
+            int secondsLeft = (int) (PrMin - DoublePRComp);
             Prbg.fillAmount = 1 - (float)(DoublePRComp / PrMin);
-            if (TimeCha <= 0)
+            if (secondsLeft <= 0)
             {
                 GameManager.Instance.CanDoublePR = true;
                 Prbg.fillAmount = 0;
@@ -1121,11 +1117,11 @@ public class UIMainView : UIBase
         {
             NewNBombTime = new TimeSpan(System.DateTime.Now.Ticks);
             NBombComp = NewNBombTime.Subtract(NBombTime).TotalSeconds;
-            int TimeCha = (int) (NBombMin - NBombComp);
-            int Minute = TimeCha / 60;
-            int Second = TimeCha % 60;
+            int secondsLeft = (int) (NBombMin - NBombComp);
+            int Minute = secondsLeft / 60;
+            int Second = secondsLeft % 60;
             text_NBombCd.text = string.Format("{0:D2}:{1:D2}", Minute, Second);
-            if (TimeCha <= 0)
+            if (secondsLeft <= 0)
             {
                 GameManager.Instance.CanNBomb = true;
                 text_NBombCd.text = "Can Use";
@@ -1411,7 +1407,7 @@ public class UIMainView : UIBase
         }
     }
 
-    IEnumerator WaitToShowIntersititial()
+    IEnumerator WaitToShowInterstitial()
     {
         GoogleMobileAdsScript.Instance.WaitToShow();
         yield return new WaitForSeconds(3);
