@@ -15,14 +15,13 @@ public class AddBall : MonoBehaviour
     public int NowGrade;
     public List<GameObject> SendList;
 
-    GameObject ggg;
+    GameObject firedPickup;
 
     public bool FirstIn = true;
 
     void Start()
     {
-        var Name = transform.name;
-        if (Name=="BombBall")
+        if (transform.name=="BombBall")
         {
             // A BombBall starts at three hits; each ball collision takes one off, and the sprite
             // changes at 2 and 1.
@@ -106,18 +105,18 @@ public class AddBall : MonoBehaviour
     {
         // The parent's name is the column index and the grandparent's name is the row index; both
         // must parse as ints or int.Parse throws.
-        var yy = g.transform.parent.parent.name;
-        var xx = g.transform.parent.name;
+        var rowName = g.transform.parent.parent.name;
+        var columnName = g.transform.parent.name;
 
         // This takes a window of rows from y-1 to y+1, limited to 0..4 because maxY is exclusive.
         // For example, y=0 gives rows 0..1 and y=4 gives rows 3..4.
-        int minY = int.Parse(yy) - 1 < 0 ? 0 : int.Parse(yy) - 1;
-        int maxY = int.Parse(yy) + 2 > 5 ? 5 : int.Parse(yy) + 2;
+        int minY = int.Parse(rowName) - 1 < 0 ? 0 : int.Parse(rowName) - 1;
+        int maxY = int.Parse(rowName) + 2 > 5 ? 5 : int.Parse(rowName) + 2;
 
         // Same window for columns, limited to 0..10. For example, x=10 gives minX=9 and maxX=11,
         // so columns 9..10.
-        int minX = int.Parse(xx) - 1 < 0 ? 0 : int.Parse(xx) - 1;
-        int maxX = int.Parse(xx) + 2 > 11 ? 11 : int.Parse(xx) + 2;
+        int minX = int.Parse(columnName) - 1 < 0 ? 0 : int.Parse(columnName) - 1;
+        int maxX = int.Parse(columnName) + 2 > 11 ? 11 : int.Parse(columnName) + 2;
 
         // Set before the loop so that chained pickups in the blast skip this bomb instead of
         // recursing back into it.
@@ -127,46 +126,46 @@ public class AddBall : MonoBehaviour
         {
             for (int j = minX; j < maxX; j++)
             {
-                var Have = GameManager.Instance.gameObjects[i, j];
-                if (Have.transform.childCount!=0)
+                var cell = GameManager.Instance.gameObjects[i, j];
+                if (cell.transform.childCount!=0)
                 {
-                    if (Have.transform.GetChild(0).gameObject.activeSelf)
+                    if (cell.transform.GetChild(0).gameObject.activeSelf)
                     {
-                        if (Have.transform.GetChild(0).name == "Cube")
+                        if (cell.transform.GetChild(0).name == "Cube")
                         {
-                            Text ReduceNum = Have.transform.GetChild(0).GetChild(0).GetComponent<Text>();
+                            Text ReduceNum = cell.transform.GetChild(0).GetChild(0).GetComponent<Text>();
 
                             #region 单独减少算法
-                            int After = Have.transform.GetChild(0).GetComponent<AddGrade>().NowGrade;
+                            int grade = cell.transform.GetChild(0).GetComponent<AddGrade>().NowGrade;
 
-                            int Nowss;
+                            int damage;
                             // Above level 50 the damage is 60% of the grade plus the level;
                             // otherwise it is (10+level)% of the grade. For example, grade 200 at
                             // level 20 gives 60, and at level 60 it gives 180.
                             if (SaveData.Instance.BombLevel>50)
                             {
-                                Nowss = (int)(After * 60f / 100 + SaveData.Instance.BombLevel);
+                                damage = (int)(grade * 60f / 100 + SaveData.Instance.BombLevel);
                             }
                             else
                             {
-                                Nowss = (int)((10 + SaveData.Instance.BombLevel) * (float)After / 100);
+                                damage = (int)((10 + SaveData.Instance.BombLevel) * (float)grade / 100);
                             }
 
                             int Result;
                             // A computed damage of 0 or 1 becomes exactly 1, so every hit lowers
                             // the grade by at least one.
-                            if (Nowss>1)
+                            if (damage>1)
                             {
-                                Result = After - Nowss;
+                                Result = grade - damage;
                             }
                             else
                             {
-                                Result = After - 1;
+                                Result = grade - 1;
                             }
 
 
-                            Have.transform.GetChild(0).GetComponent<AddGrade>().NowGrade = Result;
-                            Have.transform.GetChild(0).GetComponent<AddGrade>().StartChangeSprite();
+                            cell.transform.GetChild(0).GetComponent<AddGrade>().NowGrade = Result;
+                            cell.transform.GetChild(0).GetComponent<AddGrade>().StartChangeSprite();
 
                             // Label format: above 9999 shows whole thousands (12345 becomes
                             // "12k"), 1000..9999 shows one decimal (1500 becomes "1.5k"), anything
@@ -177,9 +176,7 @@ public class AddBall : MonoBehaviour
                             }
                             else if (Result > 999 && Result <= 9999)
                             {
-                                float s = (float)Result / 1000;
-
-                                ReduceNum.text = s.ToString("f1") + "k";
+                                ReduceNum.text = (Result / 1000f).ToString("f1") + "k";
                             }
                             else
                             {
@@ -190,9 +187,9 @@ public class AddBall : MonoBehaviour
 
                             if (Result<=0)
                             {
-                                GameManager.Instance.EnemyList.Remove(Have.transform.GetChild(0).gameObject);
+                                GameManager.Instance.EnemyList.Remove(cell.transform.GetChild(0).gameObject);
 
-                                Have.transform.GetChild(0).gameObject.SetActive(false);
+                                cell.transform.GetChild(0).gameObject.SetActive(false);
 
                                 SaveData.Instance.Coins += 10 + SaveData.Instance.CoinsLevel;
 
@@ -202,17 +199,17 @@ public class AddBall : MonoBehaviour
                                 {
                                     for (int u = 0; u < GameManager.Instance.RayList.Count; u++)
                                     {
-                                        if (GameManager.Instance.RayList[u].GetComponent<AddBall>().SendList.Find(e=>e== Have.transform.GetChild(0).gameObject))
+                                        if (GameManager.Instance.RayList[u].GetComponent<AddBall>().SendList.Find(e=>e== cell.transform.GetChild(0).gameObject))
                                         {
-                                            GameManager.Instance.RayList[u].GetComponent<AddBall>().SendList.Remove(Have.transform.GetChild(0).gameObject);
+                                            GameManager.Instance.RayList[u].GetComponent<AddBall>().SendList.Remove(cell.transform.GetChild(0).gameObject);
                                         }
                                     }
                                 }
 
-                                var s = Instantiate(Resources.Load<GameObject>("Prefabs/Balk/CubeNewDes"), Have.transform.GetChild(0).position, Quaternion.identity, transform.parent);
-                                s.transform.SetParent(Have.transform.parent.parent.parent);
+                                var effect = Instantiate(Resources.Load<GameObject>("Prefabs/Balk/CubeNewDes"), cell.transform.GetChild(0).position, Quaternion.identity, transform.parent);
+                                effect.transform.SetParent(cell.transform.parent.parent.parent);
 
-                                Destroy(Have.transform.GetChild(0).gameObject);
+                                Destroy(cell.transform.GetChild(0).gameObject);
 
                                 g.transform.parent.parent.parent.parent.GetComponent<UIMainView>().ChangeGoldShow();
 
@@ -226,40 +223,40 @@ public class AddBall : MonoBehaviour
                             }
 
                         }
-                        else if (Have.transform.GetChild(0).name == "RayBall")
+                        else if (cell.transform.GetChild(0).name == "RayBall")
                         {
-                            if (Have.transform.GetChild(0).GetComponent<AddBall>().HaveBoom == false)
+                            if (cell.transform.GetChild(0).GetComponent<AddBall>().HaveBoom == false)
                             {
-                                Have.transform.GetChild(0).GetComponent<AddBall>().Ray(Have.transform.GetChild(0).gameObject);
+                                cell.transform.GetChild(0).GetComponent<AddBall>().Ray(cell.transform.GetChild(0).gameObject);
                             }
 
                         }
-                        else if (Have.transform.GetChild(0).name == "AddBall")
+                        else if (cell.transform.GetChild(0).name == "AddBall")
                         {
-                            if (Have.transform.GetChild(0).GetComponent<AddBall>().HaveBoom == false)
+                            if (cell.transform.GetChild(0).GetComponent<AddBall>().HaveBoom == false)
                             {
-                                AddOneBall(Have.transform.GetChild(0).gameObject);
+                                AddOneBall(cell.transform.GetChild(0).gameObject);
                             }
 
                         }
-                        else if (Have.transform.GetChild(0).name == "BombBall")
+                        else if (cell.transform.GetChild(0).name == "BombBall")
                         {
                             // Skips the bomb that is exploding now; other bombs in range lose one
                             // hit and can chain into another explosion.
-                            if (Have.transform.GetChild(0).gameObject != gameObject)
+                            if (cell.transform.GetChild(0).gameObject != gameObject)
                             {
-                                if (Have.transform.GetChild(0).GetComponent<AddBall>().HaveBoom == false)
+                                if (cell.transform.GetChild(0).GetComponent<AddBall>().HaveBoom == false)
                                 {
-                                    ReduceBomb(Have.transform.GetChild(0).gameObject);
+                                    ReduceBomb(cell.transform.GetChild(0).gameObject);
                                 }
                             }
 
                         }
-                        else if (Have.transform.GetChild(0).name == "ShuRayBall")
+                        else if (cell.transform.GetChild(0).name == "ShuRayBall")
                         {
-                            if (Have.transform.GetChild(0).GetComponent<AddBall>().HaveBoom == false)
+                            if (cell.transform.GetChild(0).GetComponent<AddBall>().HaveBoom == false)
                             {
-                                Have.transform.GetChild(0).GetComponent<AddBall>().ShuRay(Have.transform.GetChild(0).gameObject);
+                                cell.transform.GetChild(0).GetComponent<AddBall>().ShuRay(cell.transform.GetChild(0).gameObject);
                             }
                         }
                     }
@@ -289,8 +286,8 @@ public class AddBall : MonoBehaviour
 
     void Ray(GameObject g)
     {
-        // ggg holds the last fired pickup, and Update destroys it once SendList is empty.
-        ggg = g;
+        // firedPickup holds the last fired pickup, and Update destroys it once SendList is empty.
+        firedPickup = g;
         g.GetComponent<AddBall>().HaveBoom = true;
 
         // A horizontal beam at the pickup's height, moved to local x 0 after reparenting.
@@ -313,47 +310,47 @@ public class AddBall : MonoBehaviour
         // children.
         for (int i = 0; i < 11; i++)
         {
-            GameObject objx = g.transform.parent.parent.GetChild(i).gameObject;
-            if (objx.transform.childCount != 0)
+            GameObject cell = g.transform.parent.parent.GetChild(i).gameObject;
+            if (cell.transform.childCount != 0)
             {
-                if (objx.transform.GetChild(0).gameObject.activeSelf)
+                if (cell.transform.GetChild(0).gameObject.activeSelf)
                 {
-                    if (objx.transform.GetChild(0).name == "Cube")
+                    if (cell.transform.GetChild(0).name == "Cube")
                     {
                         if (FirstIn)
                         {
-                            SendList.Add(objx.transform.GetChild(0).gameObject);
+                            SendList.Add(cell.transform.GetChild(0).gameObject);
                         }
 
-                        Text ReduceNum = objx.transform.GetChild(0).GetChild(0).GetComponent<Text>();
-                        int After = objx.transform.GetChild(0).GetComponent<AddGrade>().NowGrade;
+                        Text ReduceNum = cell.transform.GetChild(0).GetChild(0).GetComponent<Text>();
+                        int grade = cell.transform.GetChild(0).GetComponent<AddGrade>().NowGrade;
 
-                        int Nowss;
+                        int damage;
                         // Ray damage is level% of the grade up to level 50, and half the grade
                         // plus the level above that. For example, grade 100 at level 30 gives 30,
                         // and at level 60 it gives 110.
                         if (SaveData.Instance.RayLevel <= 50)
                         {
-                            Nowss = (int)(SaveData.Instance.RayLevel * (float)After / 100);
+                            damage = (int)(SaveData.Instance.RayLevel * (float)grade / 100);
                         }
                         else
                         {
-                            Nowss = (int)(After / 2f + SaveData.Instance.RayLevel);
+                            damage = (int)(grade / 2f + SaveData.Instance.RayLevel);
                         }
 
                         int Result;
-                        if (Nowss > 1)
+                        if (damage > 1)
                         {
-                            Result = After - Nowss;
+                            Result = grade - damage;
                         }
                         else
                         {
-                            Result = After - 1;
+                            Result = grade - 1;
                         }
 
 
-                        objx.transform.GetChild(0).GetComponent<AddGrade>().NowGrade = Result;
-                        objx.transform.GetChild(0).GetComponent<AddGrade>().StartChangeSprite();
+                        cell.transform.GetChild(0).GetComponent<AddGrade>().NowGrade = Result;
+                        cell.transform.GetChild(0).GetComponent<AddGrade>().StartChangeSprite();
 
                         if (Result > 9999)
                         {
@@ -361,9 +358,7 @@ public class AddBall : MonoBehaviour
                         }
                         else if (Result > 999 && Result <= 9999)
                         {
-                            float s = (float)Result / 1000;
-
-                            ReduceNum.text = s.ToString("f1") + "k";
+                            ReduceNum.text = (Result / 1000f).ToString("f1") + "k";
                         }
                         else
                         {
@@ -373,25 +368,25 @@ public class AddBall : MonoBehaviour
 
                         if (Result <= 0)
                         {
-                            GameManager.Instance.EnemyList.Remove(objx.transform.GetChild(0).gameObject);
+                            GameManager.Instance.EnemyList.Remove(cell.transform.GetChild(0).gameObject);
 
-                            objx.transform.GetChild(0).gameObject.SetActive(false);
+                            cell.transform.GetChild(0).gameObject.SetActive(false);
 
                             if (GameManager.Instance.RayList.Count > 0)
                             {
                                 for (int u = 0; u < GameManager.Instance.RayList.Count; u++)
                                 {
-                                    if (GameManager.Instance.RayList[u].GetComponent<AddBall>().SendList.Find(e => e == objx.transform.GetChild(0).gameObject))
+                                    if (GameManager.Instance.RayList[u].GetComponent<AddBall>().SendList.Find(e => e == cell.transform.GetChild(0).gameObject))
                                     {
-                                        GameManager.Instance.RayList[u].GetComponent<AddBall>().SendList.Remove(objx.transform.GetChild(0).gameObject);
+                                        GameManager.Instance.RayList[u].GetComponent<AddBall>().SendList.Remove(cell.transform.GetChild(0).gameObject);
                                     }
                                 }
                             }
 
-                            var s = Instantiate(Resources.Load<GameObject>("Prefabs/Balk/CubeNewDes"), objx.transform.GetChild(0).position, Quaternion.identity, transform.parent);
-                            s.transform.SetParent(objx.transform.parent.parent.parent);
+                            var effect = Instantiate(Resources.Load<GameObject>("Prefabs/Balk/CubeNewDes"), cell.transform.GetChild(0).position, Quaternion.identity, transform.parent);
+                            effect.transform.SetParent(cell.transform.parent.parent.parent);
 
-                            Destroy(objx.transform.GetChild(0).gameObject);
+                            Destroy(cell.transform.GetChild(0).gameObject);
 
                             SaveData.Instance.Coins += 10 + SaveData.Instance.CoinsLevel;
 
@@ -406,37 +401,37 @@ public class AddBall : MonoBehaviour
 
 
                     }
-                    else if (objx.transform.GetChild(0).name == "RayBall")
+                    else if (cell.transform.GetChild(0).name == "RayBall")
                     {
                         // Stops a RayBall from firing itself again within its own row.
-                        if (objx.transform.GetChild(0).gameObject != gameObject)
+                        if (cell.transform.GetChild(0).gameObject != gameObject)
                         {
-                            if (objx.transform.GetChild(0).GetComponent<AddBall>().HaveBoom == false)
+                            if (cell.transform.GetChild(0).GetComponent<AddBall>().HaveBoom == false)
                             {
-                                objx.transform.GetChild(0).GetComponent<AddBall>().Ray(objx.transform.GetChild(0).gameObject);
+                                cell.transform.GetChild(0).GetComponent<AddBall>().Ray(cell.transform.GetChild(0).gameObject);
                             }
                         }
                     }
-                    else if (objx.transform.GetChild(0).name == "AddBall")
+                    else if (cell.transform.GetChild(0).name == "AddBall")
                     {
-                        if (objx.transform.GetChild(0).GetComponent<AddBall>().HaveBoom == false)
+                        if (cell.transform.GetChild(0).GetComponent<AddBall>().HaveBoom == false)
                         {
-                            AddOneBall(objx.transform.GetChild(0).gameObject);
+                            AddOneBall(cell.transform.GetChild(0).gameObject);
                         }
                     }
-                    else if (objx.transform.GetChild(0).name == "BombBall")
+                    else if (cell.transform.GetChild(0).name == "BombBall")
                     {
-                        if (objx.transform.GetChild(0).GetComponent<AddBall>().HaveBoom == false)
+                        if (cell.transform.GetChild(0).GetComponent<AddBall>().HaveBoom == false)
                         {
-                            ReduceBomb(objx.transform.GetChild(0).gameObject);
+                            ReduceBomb(cell.transform.GetChild(0).gameObject);
                         }
                         
                     }
-                    else if (objx.transform.GetChild(0).name == "ShuRayBall")
+                    else if (cell.transform.GetChild(0).name == "ShuRayBall")
                     {
-                        if (objx.transform.GetChild(0).GetComponent<AddBall>().HaveBoom == false)
+                        if (cell.transform.GetChild(0).GetComponent<AddBall>().HaveBoom == false)
                         {
-                            objx.transform.GetChild(0).GetComponent<AddBall>().ShuRay(objx.transform.GetChild(0).gameObject);
+                            cell.transform.GetChild(0).GetComponent<AddBall>().ShuRay(cell.transform.GetChild(0).gameObject);
                         }
                     }
                 }
@@ -451,7 +446,7 @@ public class AddBall : MonoBehaviour
 
     void ShuRay(GameObject g)
     {
-        ggg = g;
+        firedPickup = g;
         g.GetComponent<AddBall>().HaveBoom = true;
 
         var obj = Instantiate(Resources.Load<GameObject>("Prefabs/Balk/ShuRay"), new Vector3(g.transform.position.x, 0), Quaternion.identity, g.transform.parent);
@@ -463,10 +458,8 @@ public class AddBall : MonoBehaviour
 
         obj.transform.SetSiblingIndex(4);
 
-        // Here X holds the row name and Y holds the column name, the opposite of Bomb's xx and yy
-        // naming.
-        var X = int.Parse(g.transform.parent.parent.name);
-        var Y = int.Parse(g.transform.parent.name);
+        var row = int.Parse(g.transform.parent.parent.name);
+        var column = int.Parse(g.transform.parent.name);
 
         if (FirstIn)
         {
@@ -476,42 +469,42 @@ public class AddBall : MonoBehaviour
         // Covers rows 0..4 of gameObjects in this column; like Ray, it skips an inactive block.
         for (int i = 0; i < 5; i++)
         {
-            GameObject objx = GameManager.Instance.gameObjects[i, Y];
-            if (objx.transform.childCount != 0 && objx.transform.GetChild(0).gameObject.activeSelf)
+            GameObject cell = GameManager.Instance.gameObjects[i, column];
+            if (cell.transform.childCount != 0 && cell.transform.GetChild(0).gameObject.activeSelf)
             {
-                if (objx.transform.GetChild(0).name == "Cube")
+                if (cell.transform.GetChild(0).name == "Cube")
                 {
                     if (FirstIn)
                     {
-                        SendList.Add(objx.transform.GetChild(0).gameObject);
+                        SendList.Add(cell.transform.GetChild(0).gameObject);
                     }
 
-                    Text ReduceNum = objx.transform.GetChild(0).GetChild(0).GetComponent<Text>();
-                    int After = objx.transform.GetChild(0).GetComponent<AddGrade>().NowGrade;
+                    Text ReduceNum = cell.transform.GetChild(0).GetChild(0).GetComponent<Text>();
+                    int grade = cell.transform.GetChild(0).GetComponent<AddGrade>().NowGrade;
 
-                    int Nowss;
+                    int damage;
                     if (SaveData.Instance.RayLevel <= 50)
                     {
-                        Nowss = (int)(SaveData.Instance.RayLevel * (float)After / 100);
+                        damage = (int)(SaveData.Instance.RayLevel * (float)grade / 100);
                     }
                     else
                     {
-                        Nowss = (int)(After / 2f + SaveData.Instance.RayLevel);
+                        damage = (int)(grade / 2f + SaveData.Instance.RayLevel);
                     }
 
                     int Result;
-                    if (Nowss > 1)
+                    if (damage > 1)
                     {
-                        Result = After - Nowss;
+                        Result = grade - damage;
                     }
                     else
                     {
-                        Result = After - 1;
+                        Result = grade - 1;
                     }
 
 
-                    objx.transform.GetChild(0).GetComponent<AddGrade>().NowGrade = Result;
-                    objx.transform.GetChild(0).GetComponent<AddGrade>().StartChangeSprite();
+                    cell.transform.GetChild(0).GetComponent<AddGrade>().NowGrade = Result;
+                    cell.transform.GetChild(0).GetComponent<AddGrade>().StartChangeSprite();
 
                     if (Result > 9999)
                     {
@@ -519,9 +512,7 @@ public class AddBall : MonoBehaviour
                     }
                     else if (Result > 999 && Result <= 9999)
                     {
-                        float s = (float)Result / 1000;
-
-                        ReduceNum.text = s.ToString("f1") + "k";
+                        ReduceNum.text = (Result / 1000f).ToString("f1") + "k";
                     }
                     else
                     {
@@ -531,25 +522,25 @@ public class AddBall : MonoBehaviour
 
                     if (Result <= 0)
                     {
-                        GameManager.Instance.EnemyList.Remove(objx.transform.GetChild(0).gameObject);
+                        GameManager.Instance.EnemyList.Remove(cell.transform.GetChild(0).gameObject);
 
-                        objx.transform.GetChild(0).gameObject.SetActive(false);
+                        cell.transform.GetChild(0).gameObject.SetActive(false);
 
                         if (GameManager.Instance.RayList.Count > 0)
                         {
                             for (int u = 0; u < GameManager.Instance.RayList.Count; u++)
                             {
-                                if (GameManager.Instance.RayList[u].GetComponent<AddBall>().SendList.Find(e => e == objx.transform.GetChild(0).gameObject))
+                                if (GameManager.Instance.RayList[u].GetComponent<AddBall>().SendList.Find(e => e == cell.transform.GetChild(0).gameObject))
                                 {
-                                    GameManager.Instance.RayList[u].GetComponent<AddBall>().SendList.Remove(objx.transform.GetChild(0).gameObject);
+                                    GameManager.Instance.RayList[u].GetComponent<AddBall>().SendList.Remove(cell.transform.GetChild(0).gameObject);
                                 }
                             }
                         }
 
-                        var s = Instantiate(Resources.Load<GameObject>("Prefabs/Balk/CubeNewDes"), objx.transform.GetChild(0).position, Quaternion.identity, transform.parent);
-                        s.transform.SetParent(objx.transform.parent.parent.parent);
+                        var effect = Instantiate(Resources.Load<GameObject>("Prefabs/Balk/CubeNewDes"), cell.transform.GetChild(0).position, Quaternion.identity, transform.parent);
+                        effect.transform.SetParent(cell.transform.parent.parent.parent);
 
-                        Destroy(objx.transform.GetChild(0).gameObject);
+                        Destroy(cell.transform.GetChild(0).gameObject);
 
                         SaveData.Instance.Coins += 10 + SaveData.Instance.CoinsLevel;
 
@@ -562,35 +553,35 @@ public class AddBall : MonoBehaviour
                         GameManager.Instance.TotalScore += SaveData.Instance.RayLevel;
                     }
                 }
-                else if (objx.transform.GetChild(0).name == "RayBall")
+                else if (cell.transform.GetChild(0).name == "RayBall")
                 {
-                    if (objx.transform.GetChild(0).GetComponent<AddBall>().HaveBoom == false)
+                    if (cell.transform.GetChild(0).GetComponent<AddBall>().HaveBoom == false)
                     {
-                        objx.transform.GetChild(0).GetComponent<AddBall>().Ray(objx.transform.GetChild(0).gameObject);
+                        cell.transform.GetChild(0).GetComponent<AddBall>().Ray(cell.transform.GetChild(0).gameObject);
                     }
                 }
-                else if (objx.transform.GetChild(0).name == "AddBall")
+                else if (cell.transform.GetChild(0).name == "AddBall")
                 {
-                    if (objx.transform.GetChild(0).GetComponent<AddBall>().HaveBoom == false)
+                    if (cell.transform.GetChild(0).GetComponent<AddBall>().HaveBoom == false)
                     {
-                        AddOneBall(objx.transform.GetChild(0).gameObject);
+                        AddOneBall(cell.transform.GetChild(0).gameObject);
                     }
                 }
-                else if (objx.transform.GetChild(0).name == "BombBall")
+                else if (cell.transform.GetChild(0).name == "BombBall")
                 {
-                    if (objx.transform.GetChild(0).GetComponent<AddBall>().HaveBoom == false)
+                    if (cell.transform.GetChild(0).GetComponent<AddBall>().HaveBoom == false)
                     {
-                        ReduceBomb(objx.transform.GetChild(0).gameObject);
+                        ReduceBomb(cell.transform.GetChild(0).gameObject);
                     }
                 }
-                else if (objx.transform.GetChild(0).name == "ShuRayBall")
+                else if (cell.transform.GetChild(0).name == "ShuRayBall")
                 {
                     // Stops a ShuRayBall from firing itself again within its own column.
-                    if (objx.transform.GetChild(0).gameObject != gameObject)
+                    if (cell.transform.GetChild(0).gameObject != gameObject)
                     {
-                        if (objx.transform.GetChild(0).GetComponent<AddBall>().HaveBoom == false)
+                        if (cell.transform.GetChild(0).GetComponent<AddBall>().HaveBoom == false)
                         {
-                            objx.transform.GetChild(0).GetComponent<AddBall>().ShuRay(objx.transform.GetChild(0).gameObject);
+                            cell.transform.GetChild(0).GetComponent<AddBall>().ShuRay(cell.transform.GetChild(0).gameObject);
                         }
                     }
                 }
@@ -607,9 +598,9 @@ public class AddBall : MonoBehaviour
         // Runs every frame, so SendList must be assigned before the first Update.
         if (SendList.Count==0)
         {
-            GameManager.Instance.EnemyList.Remove(ggg);
-            GameManager.Instance.RayList.Remove(ggg);
-            Destroy(ggg);
+            GameManager.Instance.EnemyList.Remove(firedPickup);
+            GameManager.Instance.RayList.Remove(firedPickup);
+            Destroy(firedPickup);
         }
     }
 
