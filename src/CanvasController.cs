@@ -6,9 +6,9 @@ public class CanvasController : MonoBehaviour
 
     private void Awake()
     {
-        float Send = 16 / 9f;
-        float Mine = (float)Screen.height / (float)Screen.width;
-        if (Mine > Send)
+        float targetAspect = 16 / 9f;
+        float screenAspect = (float)Screen.height / Screen.width;
+        if (screenAspect > targetAspect)
         {
             transform.GetComponent<CanvasScaler>().matchWidthOrHeight = 0;
         }

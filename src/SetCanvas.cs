@@ -5,9 +5,9 @@ public class SetCanvas : MonoBehaviour
 {
     void Start()
     {
-        float Send = 16 / 9f;
-        float Mine = (float)Screen.height / (float)Screen.width;
-        if (Mine > Send)
+        float targetAspect = 16 / 9f;
+        float screenAspect = (float)Screen.height / Screen.width;
+        if (screenAspect > targetAspect)
         {
             transform.GetComponent<CanvasScaler>().matchWidthOrHeight = 0;
         }
