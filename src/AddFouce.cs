@@ -29,7 +29,7 @@ public class AddFouce : MonoBehaviour
     {
         if (CanDes)
         {
-            // Hitting an Enemy clears CanDes, and WaitGetName then stops the pending return.
+            // Hitting an Enemy clears CanDes, and WaitToCancelReturn then stops the pending return.
             if (collision.transform.tag=="Enemy")
             {
                 CanDes = false;
@@ -45,8 +45,8 @@ public class AddFouce : MonoBehaviour
                 if (Mathf.Abs(transform.localPosition.y-LastGetY)<30)
                 {
                     CanDes = true;
-                    StartCoroutine("WaitGetName");
-                    StartCoroutine("waitForSet");
+                    StartCoroutine("WaitToCancelReturn");
+                    StartCoroutine("ReturnToStart");
                 }
             }
         }
@@ -72,14 +72,14 @@ public class AddFouce : MonoBehaviour
         }
     }
 
-    IEnumerator WaitGetName()
+    IEnumerator WaitToCancelReturn()
     {
         yield return new WaitUntil(()=>CanDes==false);
-        StopCoroutine("waitForSet");
-        StopCoroutine("WaitGetName");
+        StopCoroutine("ReturnToStart");
+        StopCoroutine("WaitToCancelReturn");
     }
 
-    IEnumerator waitForSet()
+    IEnumerator ReturnToStart()
     {
         yield return new WaitForSeconds(3f);
         // The collider stays off during the 0.5-second tween back, so the ball cannot collide on

@@ -9,15 +9,15 @@ public class GetDestory : MonoBehaviour
         if (transform.name.Contains("Boom"))
         {
             StartCoroutine(OpenAnother());
-            StartCoroutine(WaitForDes());
+            StartCoroutine(WaitForBoomDes());
         }
         else if (transform.name.Contains("NewB"))
         {
-            StartCoroutine(WaitForDes2());
+            StartCoroutine(WaitForNewBDes());
         }
         else if (transform.name.Contains("BombNew"))
         {
-            StartCoroutine(WaitForDes4());
+            StartCoroutine(WaitForBombNewDes());
         }
     }
 
@@ -43,26 +43,26 @@ public class GetDestory : MonoBehaviour
     IEnumerator OpenLastOne()
     {
         yield return new WaitForSeconds(0.1f);
-        GameObject Eg = Instantiate(Resources.Load<GameObject>("Prefabs/Balk/NewB"), transform.position, Quaternion.identity, transform.parent);
+        Instantiate(Resources.Load<GameObject>("Prefabs/Balk/NewB"), transform.position, Quaternion.identity, transform.parent);
         yield return new WaitForSeconds(0.1f);
         Destroy(transform.GetChild(0).gameObject);
     }
 
-    IEnumerator WaitForDes()
+    IEnumerator WaitForBoomDes()
     {
         yield return new WaitForSeconds(0.6f);
         GetDes();
     }
 
 
-    IEnumerator WaitForDes2()
+    IEnumerator WaitForNewBDes()
     {
         yield return new WaitForSeconds(0.24f);
         GetDes();
     }
 
 
-    IEnumerator WaitForDes4()
+    IEnumerator WaitForBombNewDes()
     {
         yield return new WaitForSeconds(0.8f);
         GetDes();
