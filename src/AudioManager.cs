@@ -68,7 +68,7 @@ public class AudioManager : MonoSingleton<AudioManager> {
         bgm.Play();
     }
     
-    public void ChangeBgm(AudioType type, bool f) {
+    public void ChangeBgm(AudioType type, bool loop) {
         if (saveData.MuteBgm) {
             return;
         }
@@ -81,7 +81,7 @@ public class AudioManager : MonoSingleton<AudioManager> {
         bgm.volume = saveData.BgmVolume;
         // Only this overload sets loop; the other keeps whatever loop value the source already
         // has.
-        bgm.loop = f;
+        bgm.loop = loop;
         bgm.Play();
     }
 

@@ -194,8 +194,8 @@ public class GameManager : MonoSingleton<GameManager> {
     /// <summary>
     /// 获取广告是否弹出 (暂停游戏)
     /// </summary>
-    public void GetShowValue(bool a) {
-        Show = a;
+    public void GetShowValue(bool show) {
+        Show = show;
         Debug.LogError(Show);
 
     }

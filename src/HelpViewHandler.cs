@@ -3,11 +3,11 @@ using UnityEngine;
 public class HelpViewHandler :  UIHandler
 {
     public UIHelpView View;
-    public HelpViewHandler(UIBase componenet) : base(componenet)
+    public HelpViewHandler(UIBase component) : base(component)
     {
 
         // The cast throws if the view attached to this handler is not a UIHelpView.
-        View = (UIHelpView)componenet;
+        View = (UIHelpView)component;
 
         View.OnClickCloseView = CloseView;
     }

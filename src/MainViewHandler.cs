@@ -156,7 +156,7 @@ public class MainViewHandler : UIHandler
         {
             if (MonoSingleton<GameManager>.Instance.EnemyList[i].name=="Cube")
             {
-                Text _Text = MonoSingleton<GameManager>.Instance.EnemyList[i].transform.GetChild(0).GetComponent<Text>();
+                Text gradeText = MonoSingleton<GameManager>.Instance.EnemyList[i].transform.GetChild(0).GetComponent<Text>();
                 int grade = MonoSingleton<GameManager>.Instance.EnemyList[i].transform.GetComponent<AddGrade>().NowGrade;
 
                 // A cube with grade above 3 loses 30 percent, truncated. For example, a grade of
@@ -176,15 +176,15 @@ public class MainViewHandler : UIHandler
                         // From 1000 to 9999 it shows one decimal, for example 1500 shows "1.5k".
                         if (grade-shouldcut>9999)
                         {
-                            _Text.text = ((grade - shouldcut)/1000).ToString()+"k";
+                            gradeText.text = ((grade - shouldcut)/1000).ToString()+"k";
                         }
                         else if (grade - shouldcut > 999 && grade - shouldcut <= 9999)
                         {
-                            _Text.text = ((grade - shouldcut) / 1000f).ToString("f1") + "k";
+                            gradeText.text = ((grade - shouldcut) / 1000f).ToString("f1") + "k";
                         }
                         else
                         {
-                            _Text.text = (grade- shouldcut).ToString();
+                            gradeText.text = (grade- shouldcut).ToString();
                         }
 
                         //记录总分
@@ -205,7 +205,7 @@ public class MainViewHandler : UIHandler
                             int shouldcut = number1;
 
                             MonoSingleton<GameManager>.Instance.EnemyList[i].transform.GetComponent<AddGrade>().NowGrade = grade - shouldcut;
-                            _Text.text = (grade  - shouldcut).ToString();
+                            gradeText.text = (grade  - shouldcut).ToString();
 
                             if (grade - shouldcut <= 0)
                             {
@@ -473,11 +473,11 @@ public class MainViewHandler : UIHandler
     {
         // The cover is looked up by its child name "CoverImage" under Video, and the lookup throws
         // if that child is missing.
-        GameObject _go = View.Video.transform.Find("CoverImage").gameObject;
+        GameObject cover = View.Video.transform.Find("CoverImage").gameObject;
 
-        if (_go.activeSelf)
+        if (cover.activeSelf)
         {
-            _go.SetActive(false);
+            cover.SetActive(false);
 
             // ReduceForce only runs when the cover was showing, so pressing Close twice does not
             // reduce it twice.
@@ -492,11 +492,11 @@ public class MainViewHandler : UIHandler
 
     void OpenAd()
     {
-        GameObject _go = View.Video.transform.Find("CoverImage").gameObject;
+        GameObject cover = View.Video.transform.Find("CoverImage").gameObject;
 
-        if (!_go.activeSelf)
+        if (!cover.activeSelf)
         {
-            _go.SetActive(true);
+            cover.SetActive(true);
         }
 
         // RecoverForce runs every time, even if the cover was already active.
@@ -657,8 +657,7 @@ public class MainViewHandler : UIHandler
         MonoSingleton<AudioManager>.Instance.PlaySound(AudioType.Auto);
 
         Debug.LogError("more");
-        string _url = "https://www.facebook.com/ExampleGamePage";
-        Application.OpenURL(_url);
+        Application.OpenURL("https://www.facebook.com/ExampleGamePage");
 
     }
 

@@ -24,9 +24,7 @@ public class ShopViewHandler : UIHandler
 
     void BuyProduct()
     {
-        string _res = UnityEngine.EventSystems.EventSystem.current.currentSelectedGameObject.name;
-
-        Debug.LogError(_res);
+        Debug.LogError(UnityEngine.EventSystems.EventSystem.current.currentSelectedGameObject.name);
     }
 
     void BuyProductByName(string name)

@@ -5,11 +5,11 @@ using UnityEngine.UI;
 public class TipsViewHandler : UIHandler
 {
     UITipsView View = null;
-    public TipsViewHandler ( UIBase compnent ) : base ( compnent )
+    public TipsViewHandler ( UIBase component ) : base ( component )
     {
-        View = ( UITipsView )compnent;
+        View = ( UITipsView )component;
         View.OnClickCloseView = CloseView;
-        View.OnCliCkGoShopping = GoShopping;
+        View.OnClickGoShopping = GoShopping;
         View.OnClickWatchVideo = WatchVideo;
     }
 

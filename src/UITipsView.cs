@@ -11,7 +11,7 @@ public class UITipsView : UIBase
     public Button btn_WatchVideo;
     public Button btn_CloseView;
 
-    public OrderCallback OnCliCkGoShopping;
+    public OrderCallback OnClickGoShopping;
     public OrderCallback OnClickWatchVideo;
     public OrderCallback OnClickCloseView;
     
@@ -33,7 +33,7 @@ public class UITipsView : UIBase
 
     void GoShopping()
     {
-        OnCliCkGoShopping();
+        OnClickGoShopping();
     }
     void CloseView()
     {
