@@ -33,7 +33,7 @@ public class BinarySerialize : DataSerialize
 		using (FileStream fileStream = new FileStream(filePath, FileMode.Open))
 		{
 			BinaryFormatter binaryFormatter = new BinaryFormatter();
-			T result = (T)((object)binaryFormatter.Deserialize(fileStream));
+			T result = (T)binaryFormatter.Deserialize(fileStream);
 			if (result != null)
 			{
 				return result;
@@ -47,7 +47,7 @@ public class BinarySerialize : DataSerialize
 		using (MemoryStream stream = new MemoryStream(memoryDatas))
 		{
 			BinaryFormatter binaryFormatter = new BinaryFormatter();
-			T result = (T)((object)binaryFormatter.Deserialize(stream));
+			T result = (T)binaryFormatter.Deserialize(stream);
 			if (result != null)
 			{
 				return result;

@@ -130,11 +130,10 @@ public class SaveData {
         data.BallHpLevel = 1;
 
 
-        int tmp = 100;
-        data.RayCost = tmp;
-        data.BombCost = tmp;
-        data.CoinGetCost = tmp;
-        data.BallLevelCost = tmp;
+        data.RayCost = 100;
+        data.BombCost = 100;
+        data.CoinGetCost = 100;
+        data.BallLevelCost = 100;
 
         return data;
     }
